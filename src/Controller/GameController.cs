@@ -34,7 +34,7 @@ namespace Assets.Scripts.Controller {
 
             // Commands are rebuilt before the deck preparation command is issued.
             _comandController.InitializationComands();
-            _comandController.SetComand((int) CommandsKeyEnum.prepearingDeck);
+            _comandController.SetComand((int) ComandEnum.StartGameComand);
             _musicalInstrumentsController.SetChoosedMusicalInstrument(_gameOptions.currentMusicalInstrument);
         }
 
@@ -48,7 +48,7 @@ namespace Assets.Scripts.Controller {
             // Leaving the game resets the mode to normal, so tutorial mode does not carry over.
             _gameOptions.isNormalGame = true;
             Singleton<AdManager>.Instance.HandleInterstitialAd();
-            Singleton<SceneController>.Instance.LoadScene((int) ScenesList.mainMenu);
+            Singleton<SceneController>.Instance.LoadScene((int) ScenesEnum.MenuScene);
         }
 
         public void WinGame() {

@@ -43,12 +43,12 @@ namespace Assets.Scripts.Model.Cards
 
         private GameObject CheckCardType(CardTypeEnum cardType)
         {
-            if (cardType == CardTypeEnum.ModelCard)
+            if (cardType == CardTypeEnum.card)
             {
                 return cardPrefab;
             }
 
-            // Any type other than ModelCard or tutorialCard gets the tutorial UI prefab.
+            // Any type other than card or tutorialCard gets the tutorial UI prefab.
             return (cardType == CardTypeEnum.tutorialCard) ? tutorialCardPrefab : tutorialUICardPrefab;
         }
 
