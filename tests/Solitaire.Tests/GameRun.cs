@@ -84,9 +84,18 @@ namespace Assets.Scripts.Tests
         public void Drag(Card card, Vector3 to) { Run("drag " + Point(card) + FormattableString.Invariant($" {to.x} {to.y}"), "wait 0.5"); }
 
         /// <summary>
-        /// Empties the field through the game's own controller and lays the given cards, made by
-        /// the scene's card factory, on the piles; "+" marks an open card.
+        /// A layout of the test's own: the field is emptied and the history reset as a new game
+        /// does, the cards are laid on the piles, then the hints start again as after a deal.
         /// </summary>
+        public static void NewLayout(Action lay)
+        {
+            Find<GameFieldController>().ClearGameField();
+            Find<ActionController>().ResetActionController();
+            lay();
+            Find<HintContonroller>().StartHint();
+        }
+
+        /// <summary>Cards made by the scene's card factory, as "Rank Length", ending in + when open.</summary>
         public static Card[] Lay(IPillElement pile, params string[] cards)
         {
             return cards.Select(text =>
@@ -102,11 +111,9 @@ namespace Assets.Scripts.Tests
             }).ToArray();
         }
 
-        public static void ClearField()
-        {
-            Find<GameFieldController>().ClearGameField();
-            Player.Frames(1);
-        }
+        public static TableElement Pile(int column) { return Find<TableController>().pills[column].tablePill; }
+
+        public static FoundationElement Foundation(int index) { return Find<FoundationController>().foundations[index]; }
 
         public void Dispose()
         {
