@@ -296,6 +296,7 @@ namespace Assets.Scripts.Controller
         public IEnumerator ShowRandomFourCards(System.Action endDisplaying)
         {
             DisableNextStep();
+            _isCanPlaySuit = false;
             _isCanPlayCard = false;
             int createdCardsCount = 4;
             int minCardRank = 2;
