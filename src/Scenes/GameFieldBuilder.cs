@@ -77,7 +77,7 @@ namespace Assets.Scripts.Scenes
             Set(gameControllerUI, "_hintContonroller", hintContonroller);
 
             foundationController.foundations = Enumerable.Range(0, 4).Select(i =>
-                Pile<FoundationElement>("Foundation" + (i + 1), field, 3.5f * i, 6f, "Empty foundation")).ToList();
+                Pile<FoundationElement>("Foundation" + (i + 1), field, 3.5f * i, 6f, "Foundation slot")).ToList();
             Set(foundationController, "_skipFillingButton", Button("SkipCard", field, 6f, -9f));
             Set(foundationController, "_gameController", gameController);
             Set(foundationController, "_deckController", deckController);
@@ -86,7 +86,7 @@ namespace Assets.Scripts.Scenes
 
             tableController.pills = Enumerable.Range(0, 7).Select(i => new ColumnStructure
             {
-                tablePill = Pile<TableElement>("Column" + (i + 1), field, -10.5f + 3.5f * i, 1f, "Empty column"),
+                tablePill = Pile<TableElement>("Column" + (i + 1), field, -10.5f + 3.5f * i, 1f, "Column slot"),
                 maxInitialCardInPill = i + 1
             }).ToList();
             Set(tableController, "_actionController", actionController);
