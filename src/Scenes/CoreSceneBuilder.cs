@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using Assets.Scripts.Controller;
 using Assets.Scripts.Model;
+using Assets.Scripts.Model.Data;
 using Assets.Scripts.Model.Enums;
 using Assets.Scripts.Services;
 using Assets.Scripts.UI;
@@ -17,7 +19,7 @@ namespace Assets.Scripts.Scenes
             AudioService audioService = AudioService(null);
             GameObject turns = Make("TutorialTurnController", null, 0f, 0f, false);
             TutorialTurnController tutorialTurnController = turns.AddComponent<TutorialTurnController>();
-            Set(tutorialTurnController, "_tutorialGameModel", Set(turns.AddComponent<TutorialGameModel>(), "_tutorialBaseTurnDatas", new System.Collections.Generic.List<Model.Data.TutorialBaseTurnData>()));
+            Set(tutorialTurnController, "_tutorialGameModel", Set(turns.AddComponent<TutorialGameModel>(), "_tutorialBaseTurnDatas", new List<TutorialBaseTurnData>()));
 
             var field = new GameFieldBuilder(Make("GameController"), Make("GameField").transform, tutorialTurnController);
             GameController gameController = field.gameController;
