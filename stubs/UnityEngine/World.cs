@@ -387,7 +387,7 @@ namespace UnityEngine
             StartNew();
             foreach (string message in new[] { "FixedUpdate", "Update" })
             {
-                foreach (Behaviour behaviour in LiveBehaviours().Where(b => b.started))
+                foreach (MonoBehaviour behaviour in LiveBehaviours().Where(b => b.started))
                 {
                     if (IsLive(behaviour))
                     {
@@ -415,7 +415,7 @@ namespace UnityEngine
         /// <summary>Start for the scripts that have none yet; also before input is delivered, as in Unity.</summary>
         internal static void StartNew()
         {
-            foreach (Behaviour behaviour in LiveBehaviours().Where(b => b.awoken && !b.started))
+            foreach (MonoBehaviour behaviour in LiveBehaviours().Where(b => b.awoken && !b.started))
             {
                 if (IsLive(behaviour))
                 {
@@ -425,7 +425,7 @@ namespace UnityEngine
             }
         }
 
-        private static List<Behaviour> LiveBehaviours() { return LiveComponents().OfType<Behaviour>().Where(b => b is MonoBehaviour).ToList(); }
+        private static List<MonoBehaviour> LiveBehaviours() { return LiveComponents().OfType<MonoBehaviour>().ToList(); }
 
         private static bool IsLive(Behaviour behaviour) { return !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy; }
 
