@@ -191,6 +191,7 @@ namespace Assets.Scripts.Controller {
                         yield return StartCoroutine(currentCards[0].MoveCard(newPos, pill, -1f));
                         _musicalInstrumentsController.StopPlaying();
                         IsCanSkipFillingCard = false;
+                        deckCards.RemoveAt(i);
 
                         break;
                     }

@@ -18,6 +18,7 @@ namespace Assets.Scripts.Controller
 
         #region Private Variables
         private GameOptions _gameOptions;
+        private MusicalInstrumentsController _musicalInstrumentsController;
 
         /// <summary>
         /// Replaced in Start by the saved instrument.
@@ -28,6 +29,7 @@ namespace Assets.Scripts.Controller
         private void Start()
         {
             _gameOptions = Singleton<GameOptions>.Instance;
+            _musicalInstrumentsController = FindObjectOfType<MusicalInstrumentsController>();
             // Same indexing rule as the instrument select screen: the button order must follow
             // MusicalInstrumentsEnum.
             _instrumentsGlowButtonsImages[(int)_gameOptions.currentMusicalInstrument].enabled = true;
@@ -43,8 +45,8 @@ namespace Assets.Scripts.Controller
                 return;
             }
 
-            // Changes only the option value. No instrument controller is notified on this screen.
             _gameOptions.currentMusicalInstrument = (MusicalInstrumentsEnum)musicalInstrument;
+            _musicalInstrumentsController.SetChoosedMusicalInstrument(_gameOptions.currentMusicalInstrument);
             _instrumentsGlowButtonsImages[musicalInstrument].enabled = true;
             _instrumentsGlowButtonsImages[_currentChosenInstrument].enabled = false;
             _currentChosenInstrument = musicalInstrument;

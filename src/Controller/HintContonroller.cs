@@ -91,8 +91,16 @@ namespace Assets.Scripts.Controller
         /// </summary>
         public void DisableAutoHint()
         {
+            // Glows from the current hint must be cleared before _currentHint is dropped. Once it
+            // is null, the cards it lit can no longer be reached.
+            if(_currentHint!=null)
+            {
+                DisableMoveToHint();
+                SetCardGlow(_currentHint.hintCards, false);
+            }
             _isHintActivated = false;
             _currentHint = null;
+            DisableDeckHint();
             StopCoroutines();
         }
 
@@ -117,17 +125,7 @@ namespace Assets.Scripts.Controller
         /// </summary>
         private void ResetHint()
         {
-            // Glows from the previous hint must be cleared before _currentHint is dropped. Once it
-            // is null, the cards it lit can no longer be reached.
-            if(_currentHint!=null)
-            {
-                DisableMoveToHint();
-                SetCardGlow(_currentHint.hintCards, false);
-            }
-            _isHintActivated = false;
-            _currentHint = null;
-            DisableDeckHint();
-            StopCoroutines();
+            DisableAutoHint();
             // Every reset restarts the full idle timer. A hint shows only after about 5 seconds (3
             // + 2) with no input.
             _inputDelayCoroutine = StartCoroutine(HintDelay());

@@ -83,9 +83,9 @@ namespace Assets.Scripts.Controller
         
         private void HandleTutorialEndHint(IPillElement pill)
         {
-            // A wrong target replays the last turn instead of moving. Foundation drops are refused
-            // as in normal play.
-            if (pill == null || !_tutorialTurnController.IsCanEndTurn(pill.GetLastCard) || pill.PillType == PileTypeEnum.Foundation)
+            // A wrong target, an empty pile included, replays the last turn instead of moving.
+            // Foundation drops are refused as in normal play.
+            if (pill == null || pill.CardsCount == 0 || !_tutorialTurnController.IsCanEndTurn(pill.GetLastCard) || pill.PillType == PileTypeEnum.Foundation)
             {
                 _tutorialTurnController.DisplayLastTurn();
 

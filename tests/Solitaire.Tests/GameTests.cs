@@ -229,6 +229,8 @@ namespace Assets.Scripts.Tests
                     Lay(Find<DeckController>().deckPill, "G HalfNote");
                 });
                 Assert.Contains("DeckGlow", game.Run("wait 5.1", "show"));
+                Assert.DoesNotContain("DeckGlow", game.Run("press Pause", "show"));
+                game.Run("press Resume");
                 NewLayout(() => Lay(Pile(0), "C WholeNote+"));
                 Assert.Contains("NoMovesText", game.Run("wait 3.1", "show"));
                 Assert.True(Find<GameFieldController>().IsPaused);
@@ -247,10 +249,11 @@ namespace Assets.Scripts.Tests
                 Card[] last = null;
                 NewLayout(() =>
                 {
+                    // Two lengths start on the foundations, the other two, Rests included, in the deck.
                     string[] lengths = { "WholeNote", "HalfNote", "QuarterNote", "EighthNote" };
                     for (int i = 0; i < 4; i++)
                     {
-                        Lay(Foundation(i), Enumerable.Range(1, 11).Select(rank => (NoteEnum)rank + " " + lengths[i] + "+").ToArray());
+                        Lay(i < 2 ? Foundation(i) : Find<DeckController>().deckPill, Enumerable.Range(1, 11).Select(rank => (NoteEnum)rank + " " + lengths[i] + (i < 2 ? "+" : "")).ToArray());
                     }
                     Lay(Pile(0), "FourNoteChord WholeNote+", "ThreeNoteChord HalfNote+");
                     Lay(Pile(1), "FourNoteChord HalfNote+", "ThreeNoteChord WholeNote+");
@@ -263,7 +266,7 @@ namespace Assets.Scripts.Tests
                 Assert.Contains("AutoFillText", game.Screen());
                 Assert.True(Find<GameFieldController>().IsPaused);
                 string printed = game.Run("press StartAutoFill", "wait 1");
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < 38; i++)
                 {
                     printed += game.Run("press SkipCard", "wait 0.05");
                 }
@@ -282,8 +285,11 @@ namespace Assets.Scripts.Tests
             using (var game = new GameRun(true))
             {
                 game.PlayGame();
+                game.Run("wait 5.1");
+                Card glowing = Object.FindObjectsOfType<Card>().First(card => card.cardGlowSprite.enabled);
                 game.Run("press Pause");
                 Assert.Contains("PauseTitle", game.Screen());
+                Assert.False(glowing.cardGlowSprite.enabled);
                 Assert.True(Find<GameFieldController>().IsPaused);
                 Card card = SoundingCard();
                 Assert.DoesNotContain("plays", game.Run("tap " + Point(card)));

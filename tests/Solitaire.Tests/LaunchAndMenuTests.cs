@@ -123,7 +123,7 @@ namespace Assets.Scripts.Tests
         }
 
         [Fact]
-        public void GameOptionsInstrumentIsKeptForTheNextGame()
+        public void GameOptionsInstrumentIsHeardInTheRunningGame()
         {
             using (var game = new GameRun(true))
             {
@@ -131,7 +131,7 @@ namespace Assets.Scripts.Tests
                 game.Run("press Pause", "press Violin");
                 Assert.Contains("ViolinGlow", game.Screen());
                 Assert.Equal(MusicalInstrumentsEnum.Violin, Singleton<GameOptions>.Instance.currentMusicalInstrument);
-                game.Run("press NewGame", "wait 2");
+                game.Run("press Resume");
                 Assert.Contains("[sound] CardAudio plays Violin", game.Run("tap " + GameRun.Point(GameRun.SoundingCard()), "wait 0.5"));
             }
         }
