@@ -97,12 +97,12 @@ namespace Assets.Scripts.Tests
                 game.Drag(octave, chord.transform.position);
                 Assert.Equal(Pile(0), octave.currentPill);
                 Assert.Contains("Well done!", game.Screen());
-                Card interval2 = Card(NoteEnum.Interval, NoteDurationEnum.EighthNote);
-                Assert.True(interval2.cardGlowSprite.enabled);
+                Card nextTurnCard = Card(NoteEnum.Interval, NoteDurationEnum.EighthNote);
+                Assert.True(nextTurnCard.cardGlowSprite.enabled);
                 game.Run("wait 3");
-                game.Drag(interval2, Pile(1).transform.position);
-                Assert.Equal(Pile(2), interval2.currentPill);
-                Assert.True(interval2.cardGlowSprite.enabled);
+                game.Drag(nextTurnCard, Pile(1).transform.position);
+                Assert.Equal(Pile(2), nextTurnCard.currentPill);
+                Assert.True(nextTurnCard.cardGlowSprite.enabled);
             }
         }
 
