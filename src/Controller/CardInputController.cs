@@ -19,9 +19,10 @@ namespace Assets.Scripts.Controller
             _draggableCards = GetDragableCards();
             base.OnMouseDown();
 
-            // The base returning early does not stop this method, so the pause and null checks are
-            // repeated before showing a hint.
-            if (_gameFieldController.IsPaused || _draggableCards == null)
+            // The base returning early does not stop this method. It sets _isOnClick only when it
+            // picks the cards, so a refused press, on a face-down card or during a command, shows
+            // no hint.
+            if (!_isOnClick || _gameFieldController.IsPaused || _draggableCards == null)
             {
                 return;
             }

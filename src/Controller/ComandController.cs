@@ -61,7 +61,7 @@ namespace Assets.Scripts.Controller
             _autoFillComand = new AutoFillComand();
             _startGameComand = new StartGameComand();
             _undoComand = new UndoComand();
-            _isCommandCreated = false;
+            _isCommandCreated = true;
         }
 
         // Получаем нужную команду

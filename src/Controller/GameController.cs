@@ -32,7 +32,7 @@ namespace Assets.Scripts.Controller {
         public void StartGame() {
             _musicalInstrumentsController.StopPlaying();
 
-            // Commands are rebuilt before the deck preparation command is issued.
+            // Commands are built once, before the first deck preparation command is issued.
             _comandController.InitializationComands();
             _comandController.SetComand((int) ComandEnum.StartGameComand);
             _musicalInstrumentsController.SetChoosedMusicalInstrument(_gameOptions.currentMusicalInstrument);

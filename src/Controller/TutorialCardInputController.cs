@@ -59,7 +59,8 @@ namespace Assets.Scripts.Controller
 
         private void HandleClassicHint()
         {
-            if (_draggableCards == null || _draggableCards.Length == 0)
+            // As in normal play, a press the base refused shows no hint.
+            if (!_isOnClick || _draggableCards == null || _draggableCards.Length == 0)
             {
                 return;
             }

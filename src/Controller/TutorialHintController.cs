@@ -31,6 +31,7 @@ namespace Assets.Scripts.Controller
         /// Only one shake coroutine runs at a time, for either the card or the deck.
         /// </summary>
         private Coroutine _shakeCoroutine;
+        private bool _isCardShake;
 
         private Card[] _hintCards;
         #endregion
@@ -127,11 +128,13 @@ namespace Assets.Scripts.Controller
 
         private void EnableShake(bool isItCardShake = true)
         {
-            // Stops any running shake first, so two coroutines never drive the same target.
+            // Stops any running shake first, on its own target, so two coroutines never drive the
+            // same target and none is left mid-shake.
             if(_shakeCoroutine!=null)
             {
-                DisableShake(isItCardShake);
+                DisableShake(_isCardShake);
             }
+            _isCardShake = isItCardShake;
             _shakeCoroutine= StartCoroutine(ShakeHintedCards(isItCardShake));
         }
 

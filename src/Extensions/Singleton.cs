@@ -43,7 +43,8 @@ namespace Assets.Scripts.Extensions
 
         protected virtual void Awake()
         {
-            if (_instance == null)
+            // An Instance read before this Awake may already have found this same object.
+            if (_instance == null || _instance == this)
             {
                 _instance = this as T;
                 // DontDestroyOnLoad on a component keeps its whole root GameObject.

@@ -1,6 +1,6 @@
 // Stand-in for the Vuforia AR SDK: the AR camera starts the frame after a start callback is
-// registered, and a card seen or lost by the camera is a message (CardFound, CardLost) that the
-// player sends to the trackable's object.
+// registered and calls every callback still registered; a card seen or lost by the camera is a
+// message (CardFound, CardLost) that the player sends to the trackable's object.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,30 +42,27 @@ namespace Vuforia
 
     public class VuforiaARController
     {
+        private readonly List<Action> _startedCallbacks = new List<Action>();
         private ARCamera _camera;
 
         public static VuforiaARController Instance { get; } = new VuforiaARController();
 
+        /// <summary>The callback runs each time an AR camera starts, until it is unregistered.</summary>
         public void RegisterVuforiaStartedCallback(Action callback)
         {
             if (_camera == null)
             {
                 _camera = new GameObject("ARCamera").AddComponent<ARCamera>();
             }
-            _camera.startedCallbacks.Add(callback);
+            _startedCallbacks.Add(callback);
         }
 
-        /// <summary>The AR camera of the scene; it starts on its first frame.</summary>
+        public void UnregisterVuforiaStartedCallback(Action callback) { _startedCallbacks.Remove(callback); }
+
+        /// <summary>The AR camera of the scene; it starts before its first frame.</summary>
         private class ARCamera : MonoBehaviour
         {
-            public readonly List<Action> startedCallbacks = new List<Action>();
-
-            private void Update()
-            {
-                List<Action> callbacks = startedCallbacks.ToList();
-                startedCallbacks.Clear();
-                callbacks.ForEach(callback => callback());
-            }
+            private void Start() { Instance._startedCallbacks.ToList().ForEach(callback => callback()); }
         }
     }
 }

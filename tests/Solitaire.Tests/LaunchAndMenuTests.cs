@@ -4,6 +4,8 @@ using Assets.Scripts.Extensions;
 using Assets.Scripts.Model.Data;
 using Assets.Scripts.Model.Enums;
 using Assets.Scripts.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -46,6 +48,28 @@ namespace Assets.Scripts.Tests
                     Assert.True(Singleton<PlayerDataController>.Instance.PlayerData.isSolitaireTutorialComplete);
                 }
             }
+        }
+
+        [Fact]
+        public void ASingletonFoundBeforeItsAwakeKeepsItsObject()
+        {
+            Player.Reset();
+            SceneController sceneController = null;
+            SceneManager.RegisterScene(0, "EarlyRead", () =>
+            {
+                new GameObject("Reader").AddComponent<EarlyReader>();
+                sceneController = new GameObject("SceneController").AddComponent<SceneController>();
+            });
+            SceneManager.LoadScene(0);
+            Player.Frames(2);
+            Assert.True(sceneController);
+            Assert.Same(sceneController, Singleton<SceneController>.Instance);
+        }
+
+        /// <summary>Reads a singleton in its Awake, before the singleton's own Awake has run.</summary>
+        private class EarlyReader : MonoBehaviour
+        {
+            private void Awake() { Assert.NotNull(Singleton<SceneController>.Instance); }
         }
 
         [Fact]

@@ -32,6 +32,14 @@ namespace Assets.Scripts.Controller.Scan
             // in OnVuforiaStarted.
             VuforiaARController.Instance.RegisterVuforiaStartedCallback(OnVuforiaStarted);
         }
+
+        /// <summary>
+        /// The AR controller outlives the scene, so the callback is taken back with this object.
+        /// </summary>
+        private void OnDestroy()
+        {
+            VuforiaARController.Instance.UnregisterVuforiaStartedCallback(OnVuforiaStarted);
+        }
         #endregion
 
         #region Internal Functions
