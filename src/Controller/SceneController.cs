@@ -13,7 +13,7 @@ namespace Assets.Scripts.Controller
         {
             base.Awake();
             // Menu is the default target until LoadScene picks another.
-            LoadingScene = Model.Enums.ScenesEnum.MenuScene;
+            LoadingScene = ScenesEnum.MenuScene;
         }
         #region Public Variables
         public ScenesEnum LoadingScene { get; private set; }
@@ -25,20 +25,19 @@ namespace Assets.Scripts.Controller
         /// <param name="sceneID"></param>
         public void LoadScene(int sceneID)
         {
-            // The build indexes must match: 1 menu, 2 core, 3 scan, 4 tutorial. Any other id falls
-            // back to the menu.
+            // Any other id, the loading scene's included, falls back to the menu.
             switch (sceneID)
             {
-                case 1:
+                case (int)ScenesEnum.MenuScene:
                     LoadingScene = ScenesEnum.MenuScene;
                     break;
-                case 2:
+                case (int)ScenesEnum.CoreScene:
                     LoadingScene = ScenesEnum.CoreScene;
                     break;
-                case 3:
+                case (int)ScenesEnum.ScanScene:
                     LoadingScene = ScenesEnum.ScanScene;
                     break;
-                case 4:
+                case (int)ScenesEnum.TutorialScene:
                     LoadingScene = ScenesEnum.TutorialScene;
                     break;
                 default: 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Model.Data;
+using Assets.Scripts.Model.Enums;
 
 namespace Assets.Scripts.Controller
 {
@@ -19,8 +20,7 @@ namespace Assets.Scripts.Controller
             // tutorial.
             Singleton<GameOptions>.Instance.isNormalGame = true;
             FindObjectOfType<MusicalInstrumentsController>().StopPlaying();
-            // 1 is the menu scene id in SceneController.LoadScene.
-            Singleton<SceneController>.Instance.LoadScene(1);
+            Singleton<SceneController>.Instance.LoadScene((int)ScenesEnum.MenuScene);
         }
         #endregion
     }
