@@ -36,7 +36,7 @@ namespace Assets.Scripts.Model.Cards
         private const int _CLOSED_Y_ANGLE = 180;
         private const int _OPEN_Y_ANGLE = 0;
 
-        // Сard layer name 
+        // Card layer name 
         private const string _DRAGGED_LAYER = "DraggedLayer";
         private const string _CARD_LAYER = "Card";
 
@@ -239,10 +239,10 @@ namespace Assets.Scripts.Model.Cards
                 return checkingDuration == cardDuration;
             }
 
-            bool isWholeOrHalfNote = (cardDuration == NoteDurationEnum.HalfNote || cardDuration == NoteDurationEnum.QuarterNote);
-            bool isQuarterOrEighthNote = (checkingDuration == NoteDurationEnum.WholeNote || checkingDuration == NoteDurationEnum.EighthNote);
+            bool isHalfOrQuarterNote = (cardDuration == NoteDurationEnum.HalfNote || cardDuration == NoteDurationEnum.QuarterNote);
+            bool isWholeOrEighthNote = (checkingDuration == NoteDurationEnum.WholeNote || checkingDuration == NoteDurationEnum.EighthNote);
 
-            return (isWholeOrHalfNote && isQuarterOrEighthNote) || (!isWholeOrHalfNote && !isQuarterOrEighthNote);
+            return (isHalfOrQuarterNote && isWholeOrEighthNote) || (!isHalfOrQuarterNote && !isWholeOrEighthNote);
         }
 
         /// <summary>
