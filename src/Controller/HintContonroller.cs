@@ -264,8 +264,7 @@ namespace Assets.Scripts.Controller
         {
             // Priority order: table-to-foundation first, then the opened deck card, then
             // table-to-table moves.
-            Hint hint;
-            hint = GetAvailableHintInFoundation();
+            Hint hint = GetAvailableHintInFoundation();
             if (hint == null)
             {
                hint =  GetAvailableHintFromDeck();
@@ -315,10 +314,8 @@ namespace Assets.Scripts.Controller
             // Only the top card of each column is tried against the foundations. Empty columns are
             // skipped.
             List<ColumnStructure> pills = _tableController.pills;
-            Dictionary<int, List<Card>> cardsToMove = new Dictionary<int, List<Card>>();
             Card[] cardsToFind = new Card[1];
 
-            Hint hint = null;
             IPillElement newPill = null;
             for (int i = 0; i < _PILL_IN_TABLE_COUNT; i++)
             {
@@ -332,11 +329,11 @@ namespace Assets.Scripts.Controller
 					newPill = _foundationController.GetAvailablePill (cardsToFind);
 					if (newPill != null) {
 
-						return new Hint (cardsToFind, (newPill));
+						return new Hint (cardsToFind, newPill);
 					}
 				}
             }
-            return hint;
+            return null;
         }
 
         /// <summary>
@@ -349,7 +346,6 @@ namespace Assets.Scripts.Controller
             Dictionary<int, List<Card>> cardsInPills = new Dictionary<int, List<Card>>();
             List<Card> cards = null;
             List<Card> openCards = null;
-            Hint hint = null;
             for (int i = 0; i < _PILL_IN_TABLE_COUNT; i++)
             {
                 cards = pills[i].tablePill.GetCards;
@@ -358,9 +354,7 @@ namespace Assets.Scripts.Controller
                 openCards = cards.FindAll(x => x.isOpen && x.cardCanvas.sortingLayerName!=_DRAGGED_LAYER);
                 cardsInPills.Add(i, openCards);
             }
-            hint = GetAvailableHintFor(cardsInPills);
-
-            return hint;
+            return GetAvailableHintFor(cardsInPills);
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace Assets.Scripts.Controller
 
         private void HandleClassicEndHint(IPillElement pill)
         {
-            if (pill == null || pill.PillType == Model.Enums.PileTypeEnum.Foundation)
+            if (pill == null || pill.PillType == PileTypeEnum.Foundation)
             {
                 _hintContonroller.InvalidDrag();
 

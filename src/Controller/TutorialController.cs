@@ -109,8 +109,6 @@ namespace Assets.Scripts.Controller
 
         public void ChangeTextInChooseInstrumentTextOnClick()
         {
-            _tutorialText.text = string.Empty;
-            // The text is first emptied and then replaced.
             _tutorialText.text = _extraTextForChooseInstrumentStep;
         }
 

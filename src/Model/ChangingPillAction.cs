@@ -30,7 +30,7 @@ public class ChangingPillAction : BaseAction {
         _targetCards = targetCards;
         // The first card's pile is taken as the source of all moved cards, so targetCards must not
         // be empty.
-        _previousPill = targetCards[0].currentPill; ;
+        _previousPill = targetCards[0].currentPill;
         if (_previousPill.PillType == PileTypeEnum.Table)
         {
             CheckOnOpenAction(targetCards.Length);

@@ -27,8 +27,7 @@ namespace Assets.Scripts.Services
             // cast.
             using (FileStream fs = new FileStream(path, FileMode.Open))
             {
-                T unserializedData = (T)formatter.Deserialize(fs);
-                return unserializedData;
+                return (T)formatter.Deserialize(fs);
             }
         }
     }
