@@ -99,11 +99,11 @@ namespace Assets.Scripts.Controller
             // ResetActionController.
             if(!_isEndGame && _tableController.IsCanStartAutoFilling())
             {
-                IsDeckEnded();
+                CheckDeckEnded();
             }
         }
 
-        private void IsDeckEnded()
+        private void CheckDeckEnded()
         {
             // Deck condition: the whole deck can be passed, or at most one card is left.
             if (_deckController.IsCanPassWholeDeck || _deckController.CardsCount <= 1)
