@@ -20,9 +20,9 @@ namespace Assets.Scripts.Controller
             base.OnMouseDown();
 
             // The base returning early does not stop this method. It sets _isOnClick only when it
-            // picks the cards, so a refused press, on a face-down card or during a command, shows
-            // no hint.
-            if (!_isOnClick || _gameFieldController.IsPaused || _draggableCards == null)
+            // picks the cards, so a refused press (paused, nothing to pick, a face-down card or a
+            // running command) shows no hint.
+            if (!_isOnClick)
             {
                 return;
             }

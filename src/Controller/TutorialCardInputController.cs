@@ -60,7 +60,7 @@ namespace Assets.Scripts.Controller
         private void HandleClassicHint()
         {
             // As in normal play, a press the base refused shows no hint.
-            if (!_isOnClick || _draggableCards == null || _draggableCards.Length == 0)
+            if (!_isOnClick || _draggableCards.Length == 0)
             {
                 return;
             }
