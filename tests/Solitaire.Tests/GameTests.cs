@@ -285,13 +285,19 @@ namespace Assets.Scripts.Tests
             using (var game = new GameRun(true))
             {
                 game.PlayGame();
+                Card card = null;
+                NewLayout(() =>
+                {
+                    card = Lay(Pile(0), "D HalfNote+")[0];
+                    Lay(Pile(1), "E WholeNote+");
+                    Lay(Pile(6), "B EighthNote");
+                });
                 game.Run("wait 5.1");
-                Card glowing = Object.FindObjectsOfType<Card>().First(card => card.cardGlowSprite.enabled);
+                Assert.True(card.cardGlowSprite.enabled);
                 game.Run("press Pause");
                 Assert.Contains("PauseTitle", game.Screen());
-                Assert.False(glowing.cardGlowSprite.enabled);
+                Assert.False(card.cardGlowSprite.enabled);
                 Assert.True(Find<GameFieldController>().IsPaused);
-                Card card = SoundingCard();
                 Assert.DoesNotContain("plays", game.Run("tap " + Point(card)));
                 game.Run("press Resume");
                 Assert.DoesNotContain("PauseTitle", game.Screen());
